@@ -32,7 +32,7 @@ public class QualatraLevelLogs : MonoBehaviour {
 			if(GameObject.Find("_KC Global Variable - do not destroy")) {
 				GameObject GlobalVariable = GameObject.Find("_KC Global Variable - do not destroy");					
 					
-				GlobalVariables GlobalVariableManager =  GlobalVariables.GetComponent<GlobalVariables>();
+				GlobalVariables GlobalVariableManager =  GlobalVariable.GetComponent<GlobalVariables>();
 
 				if (GlobalVariableManager != null) {														
 					GlobalVariables t=(GlobalVariables)GlobalVariable.GetComponent(typeof(GlobalVariables));
