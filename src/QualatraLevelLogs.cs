@@ -6,10 +6,12 @@ public class QualatraLevelLogs : MonoBehaviour {
 	public GameObject GlobalVariables;	
 	// Use this for initialization
 	void Awake() {
-		// A later instance returns here without taking over, so the first one stays the shared
-		// instance.
-		if (null != instance)
+		// A later instance destroys itself, so the first one stays the shared instance and no
+		// copies pile up with each scene load.
+		if (null != instance) {
+			Destroy(gameObject);
 			return;
+		}
 		instance = this;
 	}
 	void Start () {
@@ -54,9 +56,10 @@ public class QualatraLevelLogs : MonoBehaviour {
 				if(local[0] != string.Empty) form.AddField(local[0],local[1]);
 			}
         	// Create the POST request.
-        	WWW localworld = new WWW(url, form);
+        	using (WWW localworld = new WWW(url, form)) {
         
         	yield return localworld;
+        	}
 		}
     }
 

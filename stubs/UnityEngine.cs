@@ -225,7 +225,7 @@ namespace UnityEngine {
 	}
 
 	// Posts the form for real (HttpClient follows http_proxy) and waits for the answer.
-	public class WWW {
+	public class WWW : System.IDisposable {
 		public string text, error;
 
 		public WWW(string url, WWWForm form) {
@@ -236,6 +236,10 @@ namespace UnityEngine {
 			} catch (System.Exception e) {
 				error = e.Message;
 			}
+		}
+
+		// Nothing is held: the post ends in the constructor.
+		public void Dispose() {
 		}
 	}
 }
