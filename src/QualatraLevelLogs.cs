@@ -37,11 +37,10 @@ public class QualatraLevelLogs : MonoBehaviour {
 				GlobalVariables GlobalVariableManager =  GlobalVariable.GetComponent<GlobalVariables>();
 
 				if (GlobalVariableManager != null) {														
-					GlobalVariables t=(GlobalVariables)GlobalVariable.GetComponent(typeof(GlobalVariables));
 					// The global object's app name and query replace the built-in defaults for
 					// both the host and the extra fields.
-					kc_url = t.global_app_name;
-					queryString=t.global_app_query;
+					kc_url = GlobalVariableManager.global_app_name;
+					queryString=GlobalVariableManager.global_app_query;
 				}
 			}	
 			string url = "http://"+kc_url+".android.adserver.example/android/ad/pread/a.pl";
@@ -50,15 +49,15 @@ public class QualatraLevelLogs : MonoBehaviour {
 
 			// Each "&"-separated pair becomes one form field after "a" and "g"; a pair with an
 			// empty key is skipped.
-			string[] pairs = queryString.Split("&"[0]);
+			string[] pairs = queryString.Split('&');
 			foreach (string item in pairs) {
-				string[] local = item.Split("="[0]);
+				string[] local = item.Split('=');
 				if(local[0] != string.Empty) form.AddField(local[0],local[1]);
 			}
         	// Create the POST request.
-        	using (WWW localworld = new WWW(url, form)) {
+        	using (WWW www = new WWW(url, form)) {
         
-        	yield return localworld;
+        	yield return www;
         	}
 		}
     }
