@@ -31,7 +31,7 @@ public class Receiver : MonoBehaviour {
 	}
 }
 
-public class JobTests {
+public class LevelCompletedTests {
 	static NavigationButtons Button() {
 		return GameObject.Find("Button").GetComponent<NavigationButtons>();
 	}
