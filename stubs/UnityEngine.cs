@@ -48,11 +48,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() where T : Component {
-			return (T)GetComponent(typeof(T));
-		}
-
-		public Component GetComponent(System.Type type) {
-			return components.Find(type.IsInstanceOfType);
+			return (T)components.Find(typeof(T).IsInstanceOfType);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
